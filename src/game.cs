@@ -1,44 +1,5 @@
 using UnityEngine;
 
-public struct t_enemygen 
-{
-	public bool	created;
-	
-	public float progress;
-	public int type;
-	public int algorithm;
-	public float x;
-	public float y;
-	public int nr;
-	public float interval;
-	public float speed;
-	public float fparam1;
-	public float fparam2;
-	public float fparam3;
-	public int iparam1;
-	public int iparam2;
-	public int iparam3;
-};
-
-
-public struct t_obsgen 
-{
-	public bool	created;
-	
-	public float progress;
-	public int type;
-	public float x;
-	public float y;
-	public float fparam1;
-	public float fparam2;
-	public float fparam3;
-	public int iparam1;
-	public int iparam2;
-	public int iparam3;
-};
-
-
-
 public class game : MonoBehaviour 
 {
 	/*固定ワールド座標*/
