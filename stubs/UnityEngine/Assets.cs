@@ -151,7 +151,8 @@ namespace UnityEngine
 				o = new TextAsset { text = File.ReadAllText(file) };
 				break;
 			}
-			o.name = path;
+			if (!(o is GameObject))
+				o.name = path;
 			return o;
 		}
 		static int BigEndian(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }

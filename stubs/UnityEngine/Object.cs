@@ -57,12 +57,20 @@ namespace UnityEngine
 			return clone;
 		}
 
-		// Unity calls a behaviour's messages whether they are public or private.
+		// Unity calls a behaviour's messages whether they are public or private; an exception in one
+		// is logged and the frame goes on.
 		internal static void Send(object target, string message)
 		{
 			MethodInfo m = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			if (m != null)
-				m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+			try
+			{
+				if (m != null)
+					m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine(e.GetType().Name + " in " + target.GetType().Name + "." + message + ": " + e.Message);
+			}
 		}
 	}
 }
