@@ -53,7 +53,7 @@ namespace UnityEngine
 
 		public bool CompareTag(string t) { return tag == t; }
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !c.destroyed)
