@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class game : MonoBehaviour 
@@ -109,7 +110,7 @@ public class game : MonoBehaviour
 			// exception.
 			float[] list = new float[512];
 			//飛行
-			float val = float.Parse(para[pp++]);
+			float val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			// Each animation list is read until a value below -9000; that sentinel is consumed by
 			// the final Parse, so pp ends on the first value of the next list. A missing sentinel
 			// runs past the end of para and throws.
@@ -117,7 +118,7 @@ public class game : MonoBehaviour
 			{
 				list[pn] = val;
 				pn++;
-				val = float.Parse(para[pp++]);
+				val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			}
 			// Only whole groups of four values make frames; e.g. 10 values give 2 frames and the
 			// last 2 values are ignored but still skipped by pp.
@@ -126,40 +127,40 @@ public class game : MonoBehaviour
 			for (int j = 0; j < (pn/4); ++j)
 			{
 				enemydata[i].anime_fly[j].frame =int.Parse(para[pl+ j*4+0]);
-				enemydata[i].anime_fly[j].dx	=float.Parse(para[pl+ j*4+1]);
-				enemydata[i].anime_fly[j].dy	=float.Parse(para[pl+ j*4+2]);
-				enemydata[i].anime_fly[j].rot	=float.Parse(para[pl+ j*4+3]);
+				enemydata[i].anime_fly[j].dx	=float.Parse(para[pl+ j*4+1], CultureInfo.InvariantCulture);
+				enemydata[i].anime_fly[j].dy	=float.Parse(para[pl+ j*4+2], CultureInfo.InvariantCulture);
+				enemydata[i].anime_fly[j].rot	=float.Parse(para[pl+ j*4+3], CultureInfo.InvariantCulture);
 			}
 			//攻撃
 			pn = 0;
 			pl = pp;
-			val = float.Parse(para[pp++]);
+			val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			while (val >= -9000)
 			{
 				list[pn] = val;
 				pn++;
-				val = float.Parse(para[pp++]);
+				val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			}
 			enemydata[i].anime_attack = new t_animeframe[pn/4];
 			enemydata[i].len_anime_attack = pn/4;
 			for (int j = 0; j < (pn/4); ++j)
 			{
 				enemydata[i].anime_attack[j].frame =int.Parse(para[pl+ j*4+0]);
-				enemydata[i].anime_attack[j].dx	=float.Parse(para[pl+ j*4+1]);
-				enemydata[i].anime_attack[j].dy	=float.Parse(para[pl+ j*4+2]);
-				enemydata[i].anime_attack[j].rot	=float.Parse(para[pl+ j*4+3]);
+				enemydata[i].anime_attack[j].dx	=float.Parse(para[pl+ j*4+1], CultureInfo.InvariantCulture);
+				enemydata[i].anime_attack[j].dy	=float.Parse(para[pl+ j*4+2], CultureInfo.InvariantCulture);
+				enemydata[i].anime_attack[j].rot	=float.Parse(para[pl+ j*4+3], CultureInfo.InvariantCulture);
 			}
 			
 			//撃墜アニメ
 			//play機
 			pn = 0;
 			pl = pp;
-			val = float.Parse(para[pp++]);
+			val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			while (val >= -9000)
 			{
 				list[pn] = val;
 				pn++;
-				val = float.Parse(para[pp++]);
+				val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			}
 			// Play and finish lists hold eight values per frame: four for the enemy and four for
 			// the paired playp/finishp frame.
@@ -169,23 +170,23 @@ public class game : MonoBehaviour
 			for (int j= 0; j < (pn/8); ++j)
 			{
 				enemydata[i].anime_play[j].frame =int.Parse(para[pl+ j*8+0]);
-				enemydata[i].anime_play[j].dx	=float.Parse(para[pl+ j*8+1]);
-				enemydata[i].anime_play[j].dy	=float.Parse(para[pl+ j*8+2]);
-				enemydata[i].anime_play[j].rot	=float.Parse(para[pl+ j*8+3]);
+				enemydata[i].anime_play[j].dx	=float.Parse(para[pl+ j*8+1], CultureInfo.InvariantCulture);
+				enemydata[i].anime_play[j].dy	=float.Parse(para[pl+ j*8+2], CultureInfo.InvariantCulture);
+				enemydata[i].anime_play[j].rot	=float.Parse(para[pl+ j*8+3], CultureInfo.InvariantCulture);
 				enemydata[i].anime_playp[j].frame =int.Parse(para[pl+ j*8+4]);
-				enemydata[i].anime_playp[j].dx	=float.Parse(para[pl+ j*8+5]);
-				enemydata[i].anime_playp[j].dy	=float.Parse(para[pl+ j*8+6]);
-				enemydata[i].anime_playp[j].rot	=float.Parse(para[pl+ j*8+7]);
+				enemydata[i].anime_playp[j].dx	=float.Parse(para[pl+ j*8+5], CultureInfo.InvariantCulture);
+				enemydata[i].anime_playp[j].dy	=float.Parse(para[pl+ j*8+6], CultureInfo.InvariantCulture);
+				enemydata[i].anime_playp[j].rot	=float.Parse(para[pl+ j*8+7], CultureInfo.InvariantCulture);
 			}
 			//finish
 			pn = 0;
 			pl = pp;
-			val = float.Parse(para[pp++]);
+			val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			while (val >= -9000)
 			{
 				list[pn] = val;
 				pn++;
-				val = float.Parse(para[pp++]);
+				val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			}
 			enemydata[i].anime_finish  = new t_animeframe[pn/8];
 			enemydata[i].anime_finishp = new t_animeframe[pn/8];
@@ -193,13 +194,13 @@ public class game : MonoBehaviour
 			for (int j = 0; j < (pn/8); ++j)
 			{
 				enemydata[i].anime_finish[j].frame =int.Parse(para[pl+ j*8+0]);
-				enemydata[i].anime_finish[j].dx	=float.Parse(para[pl+ j*8+1]);
-				enemydata[i].anime_finish[j].dy	=float.Parse(para[pl+ j*8+2]);
-				enemydata[i].anime_finish[j].rot	=float.Parse(para[pl+ j*8+3]);
+				enemydata[i].anime_finish[j].dx	=float.Parse(para[pl+ j*8+1], CultureInfo.InvariantCulture);
+				enemydata[i].anime_finish[j].dy	=float.Parse(para[pl+ j*8+2], CultureInfo.InvariantCulture);
+				enemydata[i].anime_finish[j].rot	=float.Parse(para[pl+ j*8+3], CultureInfo.InvariantCulture);
 				enemydata[i].anime_finishp[j].frame =int.Parse(para[pl+ j*8+4]);
-				enemydata[i].anime_finishp[j].dx	=float.Parse(para[pl+ j*8+5]);
-				enemydata[i].anime_finishp[j].dy	=float.Parse(para[pl+ j*8+6]);
-				enemydata[i].anime_finishp[j].rot	=float.Parse(para[pl+ j*8+7]);
+				enemydata[i].anime_finishp[j].dx	=float.Parse(para[pl+ j*8+5], CultureInfo.InvariantCulture);
+				enemydata[i].anime_finishp[j].dy	=float.Parse(para[pl+ j*8+6], CultureInfo.InvariantCulture);
+				enemydata[i].anime_finishp[j].rot	=float.Parse(para[pl+ j*8+7], CultureInfo.InvariantCulture);
 			}
 		}
 	}
@@ -218,7 +219,7 @@ public class game : MonoBehaviour
 		string[] para = txt.text.Split(","[0]);
 		
 		int pp = 0;
-		float val = float.Parse(para[pp++]);
+		float val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 		// Records repeat until a negative progress value; that terminator must be present or
 		// parsing runs off the end. More than 1024 records overflow enemygen.
 		while (val >= 0)
@@ -228,18 +229,18 @@ public class game : MonoBehaviour
 			enemygen[nr_enemygen].type 		= int.Parse(para[pp++]);
 			enemygen[nr_enemygen].algorithm = int.Parse(para[pp++]);
 			enemygen[nr_enemygen].nr 		= int.Parse(para[pp++]);
-			enemygen[nr_enemygen].interval 	= float.Parse(para[pp++]);
-			enemygen[nr_enemygen].x 		= float.Parse(para[pp++]);
-			enemygen[nr_enemygen].y 		= float.Parse(para[pp++]);
-			enemygen[nr_enemygen].speed 	= float.Parse(para[pp++]);
-			enemygen[nr_enemygen].fparam1 	= float.Parse(para[pp++]);
-			enemygen[nr_enemygen].fparam2 	= float.Parse(para[pp++]);
-			enemygen[nr_enemygen].fparam3 	= float.Parse(para[pp++]);
+			enemygen[nr_enemygen].interval 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			enemygen[nr_enemygen].x 		= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			enemygen[nr_enemygen].y 		= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			enemygen[nr_enemygen].speed 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			enemygen[nr_enemygen].fparam1 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			enemygen[nr_enemygen].fparam2 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			enemygen[nr_enemygen].fparam3 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			enemygen[nr_enemygen].iparam1 	= int.Parse(para[pp++]);
 			enemygen[nr_enemygen].iparam2 	= int.Parse(para[pp++]);
 			enemygen[nr_enemygen].iparam3 	= int.Parse(para[pp++]);
 			nr_enemygen++;
-			val = float.Parse(para[pp++]);
+			val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -256,7 +257,7 @@ public class game : MonoBehaviour
 		string[] para = txt.text.Split(","[0]);
 		
 		int pp = 0;
-		float val = float.Parse(para[pp++]);
+		float val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 		// Same layout rule as the stage file: a negative progress ends the list, and at most 1024
 		// records fit obsgen.
 		while (val >= 0)
@@ -264,16 +265,16 @@ public class game : MonoBehaviour
 			obsgen[nr_obsgen].created = false;
 			obsgen[nr_obsgen].progress = val;
 			obsgen[nr_obsgen].type 		= int.Parse(para[pp++]);
-			obsgen[nr_obsgen].x 		= float.Parse(para[pp++]);
-			obsgen[nr_obsgen].y 	= float.Parse(para[pp++]);
-			obsgen[nr_obsgen].fparam1 	= float.Parse(para[pp++]);
-			obsgen[nr_obsgen].fparam2 	= float.Parse(para[pp++]);
-			obsgen[nr_obsgen].fparam3 	= float.Parse(para[pp++]);
+			obsgen[nr_obsgen].x 		= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			obsgen[nr_obsgen].y 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			obsgen[nr_obsgen].fparam1 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			obsgen[nr_obsgen].fparam2 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
+			obsgen[nr_obsgen].fparam3 	= float.Parse(para[pp++], CultureInfo.InvariantCulture);
 			obsgen[nr_obsgen].iparam1 	= int.Parse(para[pp++]);
 			obsgen[nr_obsgen].iparam2 	= int.Parse(para[pp++]);
 			obsgen[nr_obsgen].iparam3 	= int.Parse(para[pp++]);
 			nr_obsgen++;
-			val = float.Parse(para[pp++]);
+			val = float.Parse(para[pp++], CultureInfo.InvariantCulture);
 		}
 	}
 	

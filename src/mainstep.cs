@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MainStep : MonoBehaviour {
 	//debug info
@@ -1814,10 +1815,10 @@ public class MainStep : MonoBehaviour {
 		map_id        = int.Parse(line[0]);
 		stage_bgm     = string.Copy(line[1]);
 		stage_bgm     = stage_bgm.Replace("\r", string.Empty).Replace("\n",string.Empty);
-		stage_fov     = float.Parse(line[2]);
-		ground_height = float.Parse(line[3]);
-		building_height = float.Parse(line[4]);
-		base_speed    = float.Parse(line[5]);
+		stage_fov     = float.Parse(line[2], CultureInfo.InvariantCulture);
+		ground_height = float.Parse(line[3], CultureInfo.InvariantCulture);
+		building_height = float.Parse(line[4], CultureInfo.InvariantCulture);
+		base_speed    = float.Parse(line[5], CultureInfo.InvariantCulture);
 
 		if (debugf == false)
 		{
@@ -1866,7 +1867,7 @@ public class MainStep : MonoBehaviour {
 		si ++; // skip -1
 
 		{
-			float f = float.Parse(line[si]);
+			float f = float.Parse(line[si], CultureInfo.InvariantCulture);
 
 			// Each enemy record is six fields: time, x position, type, one int and two float
 			// parameters. A negative time ends the list. The arrays hold at most 256 entries.
@@ -1876,7 +1877,7 @@ public class MainStep : MonoBehaviour {
 				enemy_pat[nr_enemy_pat].sec = f;
 				si ++;
 
-				f = float.Parse(line[si]);
+				f = float.Parse(line[si], CultureInfo.InvariantCulture);
 				enemy_pat[nr_enemy_pat].posx = f;
 				si ++;
 				
@@ -1887,14 +1888,14 @@ public class MainStep : MonoBehaviour {
 				enemy_pat[nr_enemy_pat].iv0 = int.Parse(line[si]);
 				si ++;
 
-				enemy_pat[nr_enemy_pat].fv0 = float.Parse(line[si]);
+				enemy_pat[nr_enemy_pat].fv0 = float.Parse(line[si], CultureInfo.InvariantCulture);
 				si ++;
-				enemy_pat[nr_enemy_pat].fv1 = float.Parse(line[si]);
+				enemy_pat[nr_enemy_pat].fv1 = float.Parse(line[si], CultureInfo.InvariantCulture);
 				si ++;
 				Debug.Log ("ep " + enemy_pat[nr_enemy_pat].sec + "/" + enemy_pat[nr_enemy_pat].posx + "/" + enemy_pat[nr_enemy_pat].type);
 				nr_enemy_pat ++;
 
-				f = float.Parse(line[si]);
+				f = float.Parse(line[si], CultureInfo.InvariantCulture);
 			}
 		}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -126,6 +127,23 @@ public class StageRulesTests
 		Assert.Equal(3, g.enemygen[0].algorithm);
 		Assert.Equal(0.25f, g.enemygen[0].x);
 		Assert.Equal(2.5f, g.enemygen[1].progress);
+
+		// A device whose locale writes decimals with a comma reads the same dot-decimal data.
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			Play.Call(g, "LoadTxtStg", 0);
+			Assert.Equal(0.25f, g.enemygen[0].x);
+			Assert.Equal(2.5f, g.enemygen[1].progress);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = before;
+		}
 
 		g = Loader("obs00", "2,3,-1.5,0,0,0,0,0,0,0,\n-0.5,4");
 		Play.Call(g, "LoadTxtObs", 0);
