@@ -497,6 +497,8 @@ public class henemy : MonoBehaviour {
 		}
 		
 		if (opt) {
+			// A part is moved by its boss, so its path is read back from the transform.
+			pos = ctransform.position;
 			attack ();
 			return;
 		}
@@ -574,6 +576,7 @@ public class henemy : MonoBehaviour {
 			// At path end each boss part leaves an explosion where it stands, and OnDestroy then
 			// removes the parts.
 			for (int i = 0; i < nr_child; i++) {
+				if (!obj_child [i]) continue;
 				GameObject obj = (GameObject)Instantiate ((GameObject)Resources.Load ("HARRIER/prefab_e2x2"), obj_child [i].transform.position, Quaternion.Euler (new Vector3 (0, 0, 0)));
 				obj.transform.localScale = ctransform.localScale;
 				obj.AddComponent (typeof(animeeff));
@@ -604,6 +607,7 @@ public class henemy : MonoBehaviour {
 			switch (algorithm) {
 				case 104:
 					for (int i =0; i< nr_child; i++){
+						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
 						float ss = i * 3.14159265f * 2 / nr_child+timer*3.141592f*0.3f;
@@ -616,6 +620,7 @@ public class henemy : MonoBehaviour {
 					break;
 				case 102:
 					for (int i =0; i< nr_child; i++){
+						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
 						float ss = i * 3.14159265f * 2 / nr_child+timer*3.141592f*1.0f*(1+i*0.1f);
@@ -629,6 +634,7 @@ public class henemy : MonoBehaviour {
 					// The first half of the parts circles at radius 2 and the second half at
 					// radius 3, turning the other way and set a little higher.
 					for (int i =0; i< nr_child/2; i++){
+						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
 						float ss = i * 3.14159265f * 2 / (nr_child/2)+timer*3.141592f*1.0f;
@@ -637,6 +643,7 @@ public class henemy : MonoBehaviour {
 						obj_child[i].transform.position = calc_pos;
 					}
 					for (int i =nr_child/2; i< nr_child; i++){
+						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 3*this.transform.localScale.x*game.defc;
 						float ss = i * 3.14159265f * 2 / (nr_child/2)+timer*3.141592f*1.0f;
@@ -649,6 +656,7 @@ public class henemy : MonoBehaviour {
 				case 100:
 				default:
 					for (int i =0; i< nr_child; i++){
+						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
 						float ss = i * 3.14159265f * 2 / nr_child+timer*3.141592f*1.0f;

@@ -228,6 +228,22 @@ public class StageRulesTests
 	}
 
 	[Fact]
+	public void BossPartDownsThePlayerItSweepsThrough()
+	{
+		hplayer p = Play.QuietStage();
+		Vector3 at = p.transform.position;
+		GameObject part = Play.Spawn("HARRIER/prefab_e1x1", new Vector3(at.x, at.y, at.z + 1));
+		part.AddComponent<henemy>().set_opt();
+		part.GetComponent<henemy>().InitOpt();
+		Play.Frames(1);
+		Assert.False(p.CheckDeath());
+		part.transform.position = new Vector3(at.x, at.y, at.z - 1);
+		Play.Frames(1);
+		Assert.True(p.CheckDeath());
+		Assert.True(part == null);
+	}
+
+	[Fact]
 	public void AnimeeffShowsItsFramesThenGoes()
 	{
 		Play.QuietStage();
