@@ -2068,16 +2068,16 @@ public class MainStep : MonoBehaviour {
 					userdata.life ++;
 				}
 
+				for (int i = 0; i < 2 ; i ++)
+				{
+					userdata.items[i] = PlayerPrefs.GetInt("item"+i);
+				}
+
 				// The cap is applied only after the catch-up loop, so a long absence never leaves
 				// more than life_max lives.
 				life_max_old = life_max = GetLifeMax ();
 				if (userdata.life >= life_max)
 					userdata.life  = life_max;
-
-				for (int i = 0; i < 2 ; i ++)
-				{
-					userdata.items[i] = PlayerPrefs.GetInt("item"+i);
-				}
 
 				Debug.Log("timepast sec: "+past);
 

@@ -25,6 +25,12 @@ public class StartTests
 		Assert.Equal(3, MainStep.userdata.life);
 		// Two full periods were counted; the 200 s left over count toward the next.
 		Assert.Equal(timelife + 2 * 900 * 10000000L, MainStep.userdata.base_time_lifeup);
+
+		// The life-max item owned: its cap holds from the load, so the first frame refills nothing.
+		Play.Boot(savedPrefs: "bootcount\t1\nlife\t2\nitem0\t1\nsound_f\t1\ndatetime\t" + Ticks(0) + "\ntimelife\t" + Ticks(0) + "\n");
+		Play.Frames(1);
+		Assert.Equal(10, MainStep.life_max);
+		Assert.Equal(2, MainStep.userdata.life);
 	}
 
 	[Fact]
