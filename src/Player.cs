@@ -151,6 +151,8 @@ public class Player : MonoBehaviour
 				animation.CrossFade(a_walk);
 			}
 		}
+		// The walk is queued once after a pick or throw; later frames cross-fade to it.
+		onceanime = false;
 
 		transform.position = pos;
 		transform.rotation = Quaternion.Euler(rot);
