@@ -44,6 +44,11 @@ public class sceneplay : MonoBehaviour {
 					Destroy( obj[i].GetComponent<enemy01>());
 				}
 				obj[i].animation.Play( data[i].animation);
+				// A y shadow lies on the ground like the falling objects' shadows, a z shadow on the
+				// wall like the climbing enemies'.
+				if( data[i].shadow != sceneplay_shadow.none){
+					obj_shadow[i]=(GameObject)Instantiate( GameObject.Find("MainStep").GetComponent<MainStep>().prefab_shadow, obj[i].transform.position, Quaternion.Euler( new Vector3( data[i].shadow==sceneplay_shadow.y ? -90 : 180, 0, 0)));
+				}
 			}
 			
 		}
