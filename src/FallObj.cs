@@ -207,7 +207,7 @@ public class FallObj : MonoBehaviour {
 			obj_disp.renderer.material.color = Color.Lerp (new Color (1, 1, 1,1),new Color (1f,0.3f,0.3f,1), 0.5f + 0.5f * Mathf.Sin (timer * 12));
 		}
 		if (step >= istep.wait) {
-			obj_disp.transform.localScale = Vector3.Lerp (ctransform.localScale, new Vector3 (1, 1, 1), 0.2f);
+			obj_disp.transform.localScale = Vector3.Lerp (obj_disp.transform.localScale, new Vector3 (1, 1, 1), 0.2f);
 		}
 
 		obj_disp.transform.position = ctransform.position;
