@@ -46,7 +46,7 @@ public class game : MonoBehaviour
 
 	private float stage_timer;
 	private int stage_id;
-	public static bool plyerdeath;
+	public static bool playerdeath;
 	
 	private GameObject obj_bg;
 	private GameObject obj_txttime;
@@ -589,7 +589,7 @@ public class game : MonoBehaviour
 			}
 		}
 		
-		plyerdeath = obj_player.GetComponent<hplayer>().CheckDeath();
+		playerdeath = obj_player.GetComponent<hplayer>().CheckDeath();
 	
 	}
 	

@@ -442,7 +442,7 @@ public class henemy : MonoBehaviour {
 			shot_timer-=Time.deltaTime;
 			// Only fires while far out (z above 20), at most once every 0.2 s, and not while the
 			// player is dead.
-			if(pos.z>20 && shot_timer<0 && !game.plyerdeath){
+			if(pos.z>20 && shot_timer<0 && !game.playerdeath){
 				Shot ();
 				shot_timer=0.2f;
 			}
@@ -469,12 +469,12 @@ public class henemy : MonoBehaviour {
 		float opt_dist = Mathf.Abs (pos.z - opos.z);
 
 		GameObject player = GameObject.FindGameObjectWithTag ("Player");
-		Vector3 plyerpos = player.transform.position;
+		Vector3 playerpos = player.transform.position;
 		
 		// The player must lie in the middle of the z span, leaving 10% at each end; with opos.z=10
 		// and pos.z=0 that is z between 1 and 9.
-		if (plyerpos.z > pos.z + opt_dist * 0.1f && plyerpos.z < opos.z - opt_dist * 0.1f) {
-			if (MathExt.distance_line_and_point (opos, pos, plyerpos) < 64 * ctransform.localScale.x) {
+		if (playerpos.z > pos.z + opt_dist * 0.1f && playerpos.z < opos.z - opt_dist * 0.1f) {
+			if (MathExt.distance_line_and_point (opos, pos, playerpos) < 64 * ctransform.localScale.x) {
 				player.GetComponent<hplayer> ().SetDamage ();
 				// The enemy is removed once it has hit the player.
 				Destroy (this.gameObject);

@@ -25,10 +25,10 @@ public class obstacle : MonoBehaviour {
 		ctransform.position = pos;
 
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
-		Vector3 plyerpos = player.transform.position;
+		Vector3 playerpos = player.transform.position;
 		// The path from the last position to this one crosses the player's depth.
-		if (plyerpos.z <= opos.z && plyerpos.z > pos.z) {
-			if (MathExt.distance_line_and_point(opos, pos, plyerpos) < 64 * ctransform.localScale.x) {
+		if (playerpos.z <= opos.z && playerpos.z > pos.z) {
+			if (MathExt.distance_line_and_point(opos, pos, playerpos) < 64 * ctransform.localScale.x) {
 				player.GetComponent<hplayer>().SetDamage();
 			}
 		}

@@ -43,7 +43,7 @@ public class StageTests
 		int stage = GameObject.FindGameObjectsWithTag("Stage").Length;
 		Play.Frames(20, 0, 480);
 		Assert.True(p.CheckDeath());
-		Assert.True(game.plyerdeath);
+		Assert.True(game.playerdeath);
 		Assert.True(game.scroll_speed < 0.1f);
 		Assert.Equal(counter, Play.Get<float>(g, "enemy_counter"));
 		Assert.Equal(0.0f, game.scroll_x, 4);
