@@ -189,7 +189,7 @@ public class henemy : MonoBehaviour {
 			pos.z=16-16*t;
 			// Over 5 seconds z goes from 16 to 0 while x swings from 0.95*pos0.x to its mirror,
 			// e.g. pos0.x=2 gives 1.9 then -1.9.
-			pos.x=game.calc_x(0.95f*pos0.x*Mathf.Cos(t*3.14159265f),pos.z);
+			pos.x=game.calc_x(0.95f*pos0.x*Mathf.Cos(t*Mathf.PI),pos.z);
 			if(atimer>time){
 				r=true;
 			}
@@ -208,8 +208,8 @@ public class henemy : MonoBehaviour {
 		{
 			float time = 2;
 			float t = atimer*1.0f/time;
-			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t-0.5f)*2*3.14159265f*0.5f);
-			pos.z=8-4*Mathf.Sin(t*3.14159265f*0.5f);
+			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t-0.5f)*2*Mathf.PI*0.5f);
+			pos.z=8-4*Mathf.Sin(t*Mathf.PI*0.5f);
 			pos.x=game.calc_x(0.95f*pos0.x,pos.z);
 			if(atimer>time){
 				atimer-=time;
@@ -260,9 +260,9 @@ public class henemy : MonoBehaviour {
 			// t runs 0..5 over the 5 seconds, so the y/z bob and x swing go through five half
 			// cycles.
 			float t = atimer*5.0f/time;
-			pos.y=2+2*Mathf.Sin(t*3.14159265f);
-			pos.z=4+2*Mathf.Sin(t*3.14159265f);
-			pos.x=game.calc_x(0.95f*pos0.x*Mathf.Cos(t*3.14159265f),pos.z);
+			pos.y=2+2*Mathf.Sin(t*Mathf.PI);
+			pos.z=4+2*Mathf.Sin(t*Mathf.PI);
+			pos.x=game.calc_x(0.95f*pos0.x*Mathf.Cos(t*Mathf.PI),pos.z);
 			if(atimer>time){
 				Shot ();
 				atimer-=time;
@@ -298,8 +298,8 @@ public class henemy : MonoBehaviour {
 			muteki=true;
 			float time = 2;
 			float t = atimer*1.0f/time;
-			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t-0.5f)*2*3.14159265f*0.5f);
-			pos.z=8-5*Mathf.Sin(t*3.14159265f*0.5f);
+			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t-0.5f)*2*Mathf.PI*0.5f);
+			pos.z=8-5*Mathf.Sin(t*Mathf.PI*0.5f);
 			pos.x=game.calc_x(0.95f*pos0.x,pos.z);
 			if(atimer>time){
 				atimer-=time;
@@ -373,7 +373,7 @@ public class henemy : MonoBehaviour {
 			}
 			float time = 1;
 			float t = atimer*1.0f/time;
-			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t)*3.14159265f);
+			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t)*Mathf.PI);
 			if(atimer>time){
 				// Cleared so the second pause can fire again.
 				shotf=false;
@@ -404,7 +404,7 @@ public class henemy : MonoBehaviour {
 			}
 			float time = 1;
 			float t = atimer*1.0f/time;
-			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t)*3.14159265f);
+			pos.y=0.5f+1*Mathf.Sin(Mathf.Max(0,t)*Mathf.PI);
 			if(atimer>time){
 				atimer-=time;
 				astep=4;
@@ -436,9 +436,9 @@ public class henemy : MonoBehaviour {
 		{
 			float time = 6;
 			float t = atimer*1.0f/time;
-			pos.z=14-10*Mathf.Sin(t*3.14159265f*2.41f);
-			pos.x=game.calc_x(0.85f*pos0.x*Mathf.Cos(t*3.14159265f),pos.z);
-			pos.y=2.5f+2*Mathf.Sin(t*3.14159265f*1.41f);
+			pos.z=14-10*Mathf.Sin(t*Mathf.PI*2.41f);
+			pos.x=game.calc_x(0.85f*pos0.x*Mathf.Cos(t*Mathf.PI),pos.z);
+			pos.y=2.5f+2*Mathf.Sin(t*Mathf.PI*1.41f);
 			shot_timer-=Time.deltaTime;
 			// Only fires while far out (z above 20), at most once every 0.2 s, and not while the
 			// player is dead.
@@ -610,10 +610,10 @@ public class henemy : MonoBehaviour {
 						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
-						float ss = i * 3.14159265f * 2 / nr_child+timer*3.141592f*0.3f;
+						float ss = i * Mathf.PI * 2 / nr_child+timer*3.141592f*0.3f;
 						float ss1=1;
-						calc_pos.x+=ss1*r*Mathf.Sin(ss+i*3.14159265f*0.23f);
-						calc_pos.y+=r*Mathf.Sin(ss+i*3.14159265f*0.43f);
+						calc_pos.x+=ss1*r*Mathf.Sin(ss+i*Mathf.PI*0.23f);
+						calc_pos.y+=r*Mathf.Sin(ss+i*Mathf.PI*0.43f);
 						calc_pos.z-=r*1;
 						obj_child[i].transform.position = calc_pos;
 					}
@@ -623,10 +623,10 @@ public class henemy : MonoBehaviour {
 						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
-						float ss = i * 3.14159265f * 2 / nr_child+timer*3.141592f*1.0f*(1+i*0.1f);
-						calc_pos.x+=r*Mathf.Sin(ss+i*3.14159265f*0.2f);
-						calc_pos.y+=r*Mathf.Sin(ss+i*3.14159265f*0.5f);
-						calc_pos.z+=r*Mathf.Cos(ss+i*3.14159265f*0.3f);
+						float ss = i * Mathf.PI * 2 / nr_child+timer*3.141592f*1.0f*(1+i*0.1f);
+						calc_pos.x+=r*Mathf.Sin(ss+i*Mathf.PI*0.2f);
+						calc_pos.y+=r*Mathf.Sin(ss+i*Mathf.PI*0.5f);
+						calc_pos.z+=r*Mathf.Cos(ss+i*Mathf.PI*0.3f);
 						obj_child[i].transform.position = calc_pos;
 					}
 					break;
@@ -637,7 +637,7 @@ public class henemy : MonoBehaviour {
 						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
-						float ss = i * 3.14159265f * 2 / (nr_child/2)+timer*3.141592f*1.0f;
+						float ss = i * Mathf.PI * 2 / (nr_child/2)+timer*3.141592f*1.0f;
 						calc_pos.x+=r*Mathf.Sin(ss);
 						calc_pos.z+=r*Mathf.Cos(ss);
 						obj_child[i].transform.position = calc_pos;
@@ -646,7 +646,7 @@ public class henemy : MonoBehaviour {
 						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 3*this.transform.localScale.x*game.defc;
-						float ss = i * 3.14159265f * 2 / (nr_child/2)+timer*3.141592f*1.0f;
+						float ss = i * Mathf.PI * 2 / (nr_child/2)+timer*3.141592f*1.0f;
 						calc_pos.x+=r*Mathf.Sin(-ss);
 						calc_pos.y+=0.2f*this.transform.localScale.x*game.defc;
 						calc_pos.z+=r*Mathf.Cos(-ss);
@@ -659,7 +659,7 @@ public class henemy : MonoBehaviour {
 						if(!obj_child[i]) continue;
 						Vector3 calc_pos =this.transform.position;
 						float r = 2*this.transform.localScale.x*game.defc;
-						float ss = i * 3.14159265f * 2 / nr_child+timer*3.141592f*1.0f;
+						float ss = i * Mathf.PI * 2 / nr_child+timer*3.141592f*1.0f;
 						calc_pos.x+=r*Mathf.Sin(ss);
 						calc_pos.z+=r*Mathf.Cos(ss);
 						obj_child[i].transform.position = calc_pos;
