@@ -66,7 +66,7 @@ public class elife : MonoBehaviour {
 
 		for(int i=0; i<life_max; i++){
 			// 画面の表示位置を上から13%くらいに持ってきてる
-			obj_lamp[i] = (GameObject)Instantiate((GameObject)Resources.Load("vram/elifelamp"), 
+			obj_lamp[i] = (GameObject)Instantiate(Resources.Load("vram/elifelamp"), 
 			                                      new Vector3(MainStep.ScreenWidth/2 - fwidth/2 + 32.0f*i + 16, 
 				                                              -MainStep.ScreenHeight*13/100, 
 				                                              -30), 

@@ -265,7 +265,7 @@ public class enemy01 : MonoBehaviour {
         sph=GetComponent<SphereCollider>();
         // This radius is replaced a few lines below, so 0.8 of the mesh width is the value that
         // actually takes effect.
-        sph.radius=((Component)transform).GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh.bounds.size.x * ((!bossf)?(1.0f):(0.7f));
+        sph.radius=transform.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh.bounds.size.x * ((!bossf)?(1.0f):(0.7f));
         gameObject.AddComponent("Rigidbody");
         // Kinematic while climbing, so physics does not move it. SetDeath turns kinematic off so
         // the body falls with the given velocity.
@@ -444,7 +444,7 @@ public class enemy01 : MonoBehaviour {
 
         if (attacked)
         {
-            ((Renderer)GetComponentInChildren<SkinnedMeshRenderer>()).enabled = (((int)(timer * 15.0f) & 1) == 0);
+            GetComponentInChildren<SkinnedMeshRenderer>().enabled = (((int)(timer * 15.0f) & 1) == 0);
         }
 
         appear_timer += Time.deltaTime;

@@ -577,7 +577,7 @@ public class game : MonoBehaviour
 			{
 				// Over seconds 1 to 4 after a clear, alpha follows 0.5*(sin((2a-0.5)pi)+1), fading
 				// the message in and out once.
-				alpha = (float)(stage_clear_timer - 1.0f) / (4.0f-1.0f) ;
+				alpha = (stage_clear_timer - 1.0f) / (4.0f-1.0f) ;
 				alpha = 0.5f*(Mathf.Sin((-0.5f + (2.0f)*alpha)*Mathf.PI)+1.0f) ;
 				obj_txttime.renderer.material.color = new Color(1, 1, 1, alpha);
 				if (!MainStep.last_stage)

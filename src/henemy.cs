@@ -154,7 +154,7 @@ public class henemy : MonoBehaviour {
 				}
 				obj_child=new GameObject[nr_child];
 				for(int i=0;i<nr_child;i++){
-					obj_child[i]=(GameObject)Instantiate((GameObject)Resources.Load("HARRIER/prefab_e1x1"));
+					obj_child[i]=(GameObject)Instantiate(Resources.Load("HARRIER/prefab_e1x1"));
 					obj_child[i].transform.position=history_pos[0];
 					obj_child[i].transform.localScale=this.transform.localScale;
 					// set_opt must run before the part's first Update, or the part would run the
@@ -455,7 +455,7 @@ public class henemy : MonoBehaviour {
 
 	private void Shot()
 	{
-		GameObject obj = (GameObject)Instantiate((GameObject)Resources.Load("HARRIER/prefab_e2x2"),this.transform.position,Quaternion.Euler(new Vector3(0,0,0)));
+		GameObject obj = (GameObject)Instantiate(Resources.Load("HARRIER/prefab_e2x2"),this.transform.position,Quaternion.Euler(new Vector3(0,0,0)));
 		obj.transform.localScale=ctransform.localScale;
 		obj.AddComponent(typeof(ebullet));
 		obj.GetComponent<ebullet>().Init();
@@ -577,7 +577,7 @@ public class henemy : MonoBehaviour {
 			// removes the parts.
 			for (int i = 0; i < nr_child; i++) {
 				if (!obj_child [i]) continue;
-				GameObject obj = (GameObject)Instantiate ((GameObject)Resources.Load ("HARRIER/prefab_e2x2"), obj_child [i].transform.position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+				GameObject obj = (GameObject)Instantiate (Resources.Load ("HARRIER/prefab_e2x2"), obj_child [i].transform.position, Quaternion.Euler (new Vector3 (0, 0, 0)));
 				obj.transform.localScale = ctransform.localScale;
 				obj.AddComponent (typeof(animeeff));
 				obj.GetComponent<animeeff> ().Init ("exps", 2, 4, 8);
@@ -675,7 +675,7 @@ public class henemy : MonoBehaviour {
 			life--;
 			// The last boss hit plays the big explosion; every other hit plays the normal one.
 			this.GetComponent<AudioSource> ().PlayOneShot ((boss == false || life != 0) ? ac_exp : ac_expb);
-			GameObject obj = (GameObject)Instantiate((GameObject)Resources.Load("HARRIER/prefab_e2x2"),ctransform.position,Quaternion.Euler(new Vector3(0,0,0)));
+			GameObject obj = (GameObject)Instantiate(Resources.Load("HARRIER/prefab_e2x2"),ctransform.position,Quaternion.Euler(new Vector3(0,0,0)));
 			obj.transform.localScale=ctransform.localScale;
 			obj.AddComponent(typeof(animeeff));
 			obj.GetComponent<animeeff>().Init("exps",2,4,8);

@@ -261,9 +261,9 @@ public class MainStep : MonoBehaviour {
 		// Fits the 640x960 GUI space to the screen, centering it with bars on the longer axis.
 		// Example: on 640x1136 the scale is 1 and the offset is 88 pixels down.
 		if (Screen.height / (float)Screen.width > 1.5f)
-			t = Matrix4x4.TRS (new Vector3 (0.0f, (float)(Screen.height-(float)960.0f*Screen.width/(float)640.0f)*0.5f, 0.0f), new Quaternion (0, 0, 0, 1), new Vector3 (Screen.width/640.0f, Screen.width/640.0f, 1.0f));
+			t = Matrix4x4.TRS (new Vector3 (0.0f, (Screen.height-960.0f*Screen.width/640.0f)*0.5f, 0.0f), new Quaternion (0, 0, 0, 1), new Vector3 (Screen.width/640.0f, Screen.width/640.0f, 1.0f));
 		else
-			t = Matrix4x4.TRS (new Vector3 ((float)(Screen.width-(float)640.0f*Screen.height/(float)960.0f)*0.5f, 0.0f, 0.0f), new Quaternion (0, 0, 0, 1), new Vector3 (Screen.height/960.0f, Screen.height/960.0f, 1.0f));
+			t = Matrix4x4.TRS (new Vector3 ((Screen.width-640.0f*Screen.height/960.0f)*0.5f, 0.0f, 0.0f), new Quaternion (0, 0, 0, 1), new Vector3 (Screen.height/960.0f, Screen.height/960.0f, 1.0f));
 		
 		return t;
 	}
@@ -883,14 +883,14 @@ public class MainStep : MonoBehaviour {
 		if (sar >= par) // 上下が切れる(高い場合)
 		{
 			VHeight = (int)((float)Height * sar       / par);
-			VWidth  = (int)((int)              Width);
+			VWidth  = Width;
 		}
 		else       // 横が切れる
 		{
 			sar = (float)Screen.width  / (float)Screen.height;
 			par = (float)Width         / (float)Height;
 
-			VHeight = (int)((int)              Height);
+			VHeight = Height;
 			VWidth  = (int)((float)Width  * sar       / par);
 			VHeight= 1024;
 			VWidth = 768;
