@@ -356,7 +356,7 @@ public class game : MonoBehaviour
 
 		//background
 		float bg_scl = 0.2f;
-		obj_bg = Instantiate(Resources.Load("HARRIER/prefab_bg")) as GameObject;;
+		obj_bg = Instantiate(Resources.Load("HARRIER/prefab_bg")) as GameObject;
 		obj_bg.transform.position = new Vector3(0,0,1.0f*fscl);
 		obj_bg.transform.localScale = new Vector3(bg_scl, bg_scl, bg_scl);
 		obj_bg.renderer.material.mainTexture = Resources.Load("HARRIER/bg"+string.Format("{0:D2}", stage_id)) as Texture;
@@ -430,7 +430,7 @@ public class game : MonoBehaviour
 			// The title alpha rises and falls over 3 seconds as sin(t/3*pi), reaching full at 1.5
 			// s and zero again at 3 s.
 			alpha = Mathf.Min(stage_timer, 3.0f)/3.0f;
-			alpha =  Mathf.Sin(alpha*1*Mathf.PI);
+			alpha =  Mathf.Sin(alpha*Mathf.PI);
 			obj_txttime.renderer.material.color = new Color(1, 1, 1, alpha);
 		}
 		

@@ -193,20 +193,14 @@ public class MainStep : MonoBehaviour {
 		while (id >= wnr * wnr)
 			id -= wnr * wnr;
 
-		Vector2 retv = new Vector2((float)(id % wnr) * 256, (float)(id / wnr) * 256);
-
-		return retv;
+		return new Vector2((float)(id % wnr) * 256, (float)(id / wnr) * 256);
 	}
 	/// <summary>
 	/// The page of a wrapped id. Example: wnr 4, id 21 is page 1.
 	/// </summary>
 	public static	int			CharaPage(int wnr, int id)
 	{
-		int nr = wnr * wnr;
-
-		int retv = id / nr;
-
-		return retv;
+		return id / (wnr * wnr);
 	}
 
 	public	static	void	BackGroundColor(Color bcol)
@@ -1252,7 +1246,7 @@ public class MainStep : MonoBehaviour {
 
 				gameoverf = false;
 				clearf    = false;
-				nr_enemy_created = 0;;
+				nr_enemy_created = 0;
 				nr_enemy_active = 0;
 
 				{
@@ -2083,7 +2077,7 @@ public class MainStep : MonoBehaviour {
 
 				if (debugf)
 				{
-					debugbtn_state = (PlayerPrefs.GetInt("debugstat")==0)?false:true;
+					debugbtn_state = PlayerPrefs.GetInt("debugstat") != 0;
 				}
 			}
 		}
