@@ -66,12 +66,12 @@ public class _2Dgameover : MonoBehaviour{
 			
 		case Stats.move:
 			if(timer<dtime){
-				Vector3 tpos;
+				Vector3 tscl;
 				// Scale is 1 + 3*power*max(0, sin). With power 1 at 90 degrees this gives 4.
-				tpos.x = Mathf.Max(0.0f, Mathf.Sin(theta1))*power*3.0f + 1.0f;
-				tpos.y = Mathf.Max(0.0f, Mathf.Sin(theta2))*power*3.0f + 1.0f;
-				tpos.z = 1.0f;
-				transform.localScale = tpos;
+				tscl.x = Mathf.Max(0.0f, Mathf.Sin(theta1))*power*3.0f + 1.0f;
+				tscl.y = Mathf.Max(0.0f, Mathf.Sin(theta2))*power*3.0f + 1.0f;
+				tscl.z = 1.0f;
+				transform.localScale = tscl;
 				theta1 += dtheta*Time.deltaTime;
 				theta2 += dtheta*Time.deltaTime;
 				// After each bounce, x restarts at 45 degrees while y restarts at 0, so the two

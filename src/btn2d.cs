@@ -63,8 +63,8 @@ public class btn2d : MonoBehaviour {
 		}
 
 		// スケール変化を滑らかにする
-		float alpha = transform.localScale.x+(scl-transform.localScale.x)*0.3f;
-		transform.localScale = new Vector3(alpha, alpha, alpha);
+		float tscl = transform.localScale.x+(scl-transform.localScale.x)*0.3f;
+		transform.localScale = new Vector3(tscl, tscl, tscl);
 	}
 
 	// クリックされてるかチェックする

@@ -93,8 +93,8 @@ public class cicon : MonoBehaviour {
 		txtnum.text = "x"+newr;
 		
 		scl += (1.0f-scl)*0.2f; 
-		float talpha = change_scale*scl;
-		ctransform.localScale = new Vector3(talpha, talpha, talpha);
+		float tscl = change_scale*scl;
+		ctransform.localScale = new Vector3(tscl, tscl, tscl);
 		
 		if(timer>0.1f){
 			sclf += (1.0f-sclf)*0.2f;

@@ -407,20 +407,20 @@ public class MainStep : MonoBehaviour {
 		map_center = (map_start + map_end) * 0.5f;
 
 		// ゲーム場所の数がわかるはずね。
-		bool aa = true;
-		int i2 = 0;
+		bool searching = true;
+		int nr_node = 0;
 
-		while (aa)
+		while (searching)
 		{
-			Transform ttf = obj_selmap.transform.FindChild("st"+(i2+1));
+			Transform ttf = obj_selmap.transform.FindChild("st"+(nr_node+1));
 
 			if (ttf != null)
-				i2++;
+				nr_node++;
 			else
-				aa = false;
+				searching = false;
 		}
-		Debug.Log ("selmap node nr:" + i2);
-		nr_selmap_node = i2;
+		Debug.Log ("selmap node nr:" + nr_node);
+		nr_selmap_node = nr_node;
 
 		nr_mob = 0;
 
@@ -1319,10 +1319,10 @@ public class MainStep : MonoBehaviour {
 								pos.y = -64.0f;
 							}
 
-							GameObject chash = (GameObject)Instantiate(Resources.Load("vram/cicon"), pos, Quaternion.Euler(zrot));
-							chash.AddComponent(typeof(cicon));
-							chash.GetComponent<cicon>().SetId(i, cnt2);
-							chash.tag = "Stage";
+							GameObject ticon = (GameObject)Instantiate(Resources.Load("vram/cicon"), pos, Quaternion.Euler(zrot));
+							ticon.AddComponent(typeof(cicon));
+							ticon.GetComponent<cicon>().SetId(i, cnt2);
+							ticon.tag = "Stage";
 
 							cnt2 ++;
 						}	
@@ -1403,11 +1403,11 @@ public class MainStep : MonoBehaviour {
 					}
 				}
 				
-				float ttt = (past) / 100.0f;
+				float tsec = (past) / 100.0f;
 				
 				for (int i = 0 ; i < nr_enemy_pat ; i ++)
 				{
-					if (enemy_pat[i].created == false && enemy_pat[i].sec < ttt)
+					if (enemy_pat[i].created == false && enemy_pat[i].sec < tsec)
 					{
 						enemy_pat[i].created = true;
 						
